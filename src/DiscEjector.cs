@@ -208,7 +208,7 @@ namespace DiscEjector
                     // Exactly one timer per drive, keyed like _TrayClosureIntervals. Add throws if
                     // a drive is inserted twice, so callers pass true only when no menu item
                     // exists yet.
-                    this._CloseTrayTimers.Add(idcm_Drive.Replace("\\", ""), new TrayClosureTimer(idcm_Drive.Replace("\\", ""),0));
+                    this._CloseTrayTimers.Add(idcm_Drive.Replace("\\", ""), new TrayClosureTimer(idcm_Drive.Replace("\\", ""), (double)this._TrayClosureIntervals[idcm_Drive.Replace("\\", "")]));
                     this._CloseTrayTimers[idcm_Drive.Replace("\\", "")].TimerElapsed += DiscEjector_TimerElapsed;
 
                     tempDrive.DropDownItems.Add(tempNumericSelection);
