@@ -126,18 +126,17 @@ namespace DiscEjector.Objects
 
                 this._VolumeName = value;
 
-                // A null name sets the state even when the value is unchanged, but NoOpticalDisc
-                // is raised only on a change.
+                // NoOpticalDisc is raised only on a change.
                 if (this._VolumeName == null)
                 {
-                    // Only the first null after an undetermined state yields NoDisc. Every later
-                    // null, even from NoDisc, is read as an open tray.
+                    // The first null after an undetermined state yields NoDisc. A name that goes
+                    // away is read as an open tray; an unchanged null leaves the state as it is.
                     if (this._DiscOrTrayStatus == DiscOrTrayState.NULL)
                     {
                         this._DiscOrTrayStatus = DiscOrTrayState.NoDisc;
                         this._AppendToDisplayLabel = "No Disc Loaded";
                     }
-                    else
+                    else if (ValueChanged)
                     {
                         this._DiscOrTrayStatus = DiscOrTrayState.TrayOpenNoDisc;
                         this._AppendToDisplayLabel = "Tray Open / No Disc";
