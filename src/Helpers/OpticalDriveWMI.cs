@@ -130,10 +130,9 @@ namespace DiscEjector.Helpers
 
                     foreach (ManagementObject result in searcher.Get())
                     {
-                        // This lookup runs before ContainsDriveLetter, so it is taken for a drive
-                        // letter missing from the collection too.
-                        object vname = OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString()).VolumeName;
-                        if(OpticalDriveCollection.ContainsDriveLetter(result["DeviceID"].ToString()) && !object.Equals(vname, result["VolumeName"]))
+                        // A drive letter missing from the collection is added by the refresh below.
+                        object vname = OpticalDriveCollection.ContainsDriveLetter(result["DeviceID"].ToString()) ? OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString()).VolumeName : null;
+                        if(!OpticalDriveCollection.ContainsDriveLetter(result["DeviceID"].ToString()) || !object.Equals(vname, result["VolumeName"]))
                         {
                             // A single changed label refreshes every drive in the collection, not
                             // only the one that changed.
