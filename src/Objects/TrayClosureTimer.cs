@@ -60,9 +60,9 @@ namespace DiscEjector.Objects
             }
             set
             {
-                // Unlike the constructor, the setter applies no 100 ms floor. Start's 999 ms check
-                // is the only guard left.
-                this._TrayClosureCountdown.Interval = value;
+                // Like the constructor, the setter raises any value under 100 ms to 100, so 0
+                // (never) is kept and Start's 999 ms check leaves it off.
+                this._TrayClosureCountdown.Interval = value < 100 ? 100 : value;
             }
         }
         /// <summary>

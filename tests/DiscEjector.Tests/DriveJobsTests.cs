@@ -116,5 +116,26 @@ namespace DiscEjector.Tests
                 Assert.Contains("E:<==---==>1000", Settings.Default.TrayClosingTimes.Cast<String>());
             }
         }
+
+        [Fact]
+        public void Typing_0_after_a_delay_turns_the_close_timer_off_and_saves_the_floor()
+        {
+            using (ProgramHarness Program = new ProgramHarness(TwoDrives).Start())
+            {
+                NumericSelection Box = Program.DriveEntries()[0].DropDownItems.OfType<NumericSelection>().Single();
+                Box.Value = 1;
+                Program.Click("tempNumericSelection_EndEditValue", Box);
+                Program.Click("cmsMain_Closed", Program.Menu, MenuClosed);
+                Box.Value = 0;
+                Program.Click("tempNumericSelection_EndEditValue", Box);
+                Program.Click("cmsMain_Closed", Program.Menu, MenuClosed);
+                Assert.Contains("E:<==---==>100", Settings.Default.TrayClosingTimes.Cast<String>());
+
+                Program.Click("tsmiEjectAll_Click");
+                DateTime Later = DateTime.Now.AddMilliseconds(1500);
+                ProgramHarness.WaitFor(() => DateTime.Now > Later);
+                Assert.Equal("E: open HOLIDAY\nF: open\n", Program.Drives());
+            }
+        }
     }
 }
