@@ -131,8 +131,9 @@ namespace DiscEjector.Helpers
                     foreach (ManagementObject result in searcher.Get())
                     {
                         // A drive letter missing from the collection is added by the refresh below.
-                        object vname = OpticalDriveCollection.ContainsDriveLetter(result["DeviceID"].ToString()) ? OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString()).VolumeName : null;
-                        if(!OpticalDriveCollection.ContainsDriveLetter(result["DeviceID"].ToString()) || !object.Equals(vname, result["VolumeName"]))
+                        OpticalDrive KnownDrive = OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString());
+                        object vname = KnownDrive != null ? KnownDrive.VolumeName : null;
+                        if(KnownDrive == null || !object.Equals(vname, result["VolumeName"]))
                         {
                             // A single changed label refreshes every drive in the collection, not
                             // only the one that changed.
