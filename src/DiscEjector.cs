@@ -95,7 +95,7 @@ namespace DiscEjector
         {
             // The interval timer raises Elapsed on a pool thread, so drawing is marshalled onto
             // the UI thread before touching the notification icon.
-            if (this.InvokeRequired && !this.IsDisposed && this._LoadedDiscIconAnimator != null)
+            if (this.InvokeRequired && !this.IsDisposed)
             {
                 SetLoadedDiscIndicatorCallback d = new SetLoadedDiscIndicatorCallback(SetLoadedDiscIcon);
                 this.Invoke(d, new object[] { });
@@ -118,14 +118,23 @@ namespace DiscEjector
                         // of about 56 ms make one turn in roughly 1.3 seconds.
                         this._RotationMatrix.RotateAt(15f, new PointF(this._IconWidth / 2, this._IconHeight / 2));
                         MassiveGraphics.Transform = this._RotationMatrix;
-                        MassiveGraphics.DrawImage(Resources.OpticalDriveLoaded.ToBitmap(), 0, 0);
+                        using (Bitmap LoadedDrive = Resources.OpticalDriveLoaded.ToBitmap())
+                        {
+                            MassiveGraphics.DrawImage(LoadedDrive, 0, 0);
+                        }
                     }
                     else if (this._OpticalDriveStatus == null || this._OpticalDriveStatus.Initializing)
                     {
-                        MassiveGraphics.DrawImage(Resources.OpticalDriveEmpty.ToBitmap(), 0, 0);
+                        using (Bitmap EmptyDrive = Resources.OpticalDriveEmpty.ToBitmap())
+                        {
+                            MassiveGraphics.DrawImage(EmptyDrive, 0, 0);
+                        }
                         this._RotationMatrix.RotateAt(15f, new PointF(this._IconWidth / 2, this._IconHeight / 2));
                         MassiveGraphics.Transform = this._RotationMatrix;
-                        MassiveGraphics.DrawImage(Resources.DiscEjectorLoading.ToBitmap(), 0, 0);
+                        using (Bitmap LoadingOverlay = Resources.DiscEjectorLoading.ToBitmap())
+                        {
+                            MassiveGraphics.DrawImage(LoadingOverlay, 0, 0);
+                        }
                         this._RotationTracking -= 30;
                     }
                     else
@@ -140,7 +149,12 @@ namespace DiscEjector
                     IntPtr TargetIconHandle = TargetIcon.GetHicon();
                     Icon TargetIconAsIcon = Icon.FromHandle(TargetIconHandle);
 
-                    this.ntfyDiscEjector.Icon = TargetIconAsIcon;
+                    // Once the branch above has stopped the animation and shown the empty icon, the
+                    // blank frame is not shown over it.
+                    if (this._UpdateLoadedDiscIcon.Enabled)
+                    {
+                        this.ntfyDiscEjector.Icon = TargetIconAsIcon;
+                    }
 
                     DestroyIcon(TargetIconAsIcon.Handle);
 

@@ -35,6 +35,15 @@ namespace IWshRuntimeLibrary
 
         public String TargetPath { get; set; }
 
+        // The interface's slot placeholders; nothing calls them.
+        void IWshShortcut._VtblGap1_3() { }
+
+        void IWshShortcut._VtblGap2_2() { }
+
+        void IWshShortcut._VtblGap3_1() { }
+
+        void IWshShortcut._VtblGap4_5() { }
+
         public void Save()
         {
             File.WriteAllLines(this._PathLink, new String[]

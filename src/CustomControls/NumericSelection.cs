@@ -133,6 +133,7 @@ namespace DiscEjector.CustomControls
                 {
                     // make sure that the tool tip is hidden incase it is visible.
                     _NSToolTip.Hide(_NSUpDown);
+                    _NSToolTip.Dispose();
 
                     // recreate the tool tip
                     _NSToolTip = new System.Windows.Forms.ToolTip();
@@ -213,8 +214,8 @@ namespace DiscEjector.CustomControls
                 _NSUpDown.Maximum = value;
 
                 // A wider Maximum widens the up-down box; the width here is the sum of both parts
-                // and leaves out the table's cell margins.
-                _ControlPanel.Size = new Size(_NSLabel.PreferredSize.Width + _NSUpDown.PreferredSize.Width, _NSLayoutPanel.PreferredSize.Height);
+                // with their cell margins.
+                _ControlPanel.Size = new Size(_NSLabel.PreferredSize.Width + _NSLabel.Margin.Horizontal + _NSUpDown.PreferredSize.Width + _NSUpDown.Margin.Horizontal, _NSLayoutPanel.PreferredSize.Height);
             }
         }
 

@@ -119,49 +119,55 @@ namespace DiscEjector.Helpers
             if(!_InTimerElapsed)
             {
                 _InTimerElapsed = true;
-                // When the collection is empty the drives are enumerated in full; when it is not,
-                // only drives whose volume label differs from the cached one trigger a refresh.
-                if (OpticalDriveCollection.Drives.Count > 0)
+                try
                 {
-                    // DriveType 5 selects compact-disc logical disks, so only optical volumes are
-                    // compared.
-                    WqlObjectQuery query = new WqlObjectQuery("SELECT * FROM Win32_LogicalDisk WHERE DriveType = 5");
-                    ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
-
-                    foreach (ManagementObject result in searcher.Get())
+                    // When the collection is empty the drives are enumerated in full; when it is not,
+                    // only drives whose volume label differs from the cached one trigger a refresh.
+                    if (OpticalDriveCollection.Drives.Count > 0)
                     {
-                        // A drive letter missing from the collection is added by the refresh below.
-                        OpticalDrive KnownDrive = OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString());
-                        object vname = KnownDrive != null ? KnownDrive.VolumeName : null;
-                        if(KnownDrive == null || !object.Equals(vname, result["VolumeName"]))
+                        // DriveType 5 selects compact-disc logical disks, so only optical volumes are
+                        // compared.
+                        WqlObjectQuery query = new WqlObjectQuery("SELECT * FROM Win32_LogicalDisk WHERE DriveType = 5");
+                        ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
+
+                        foreach (ManagementObject result in searcher.Get())
                         {
-                            // A single changed label refreshes every drive in the collection, not
-                            // only the one that changed.
-                            EditOpticalDriveCollection();
-                            vname = OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString()).VolumeName;
-                        }
+                            // A drive letter missing from the collection is added by the refresh below.
+                            OpticalDrive KnownDrive = OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString());
+                            object vname = KnownDrive != null ? KnownDrive.VolumeName : null;
+                            if(KnownDrive == null || !object.Equals(vname, result["VolumeName"]))
+                            {
+                                // A single changed label refreshes every drive in the collection, not
+                                // only the one that changed.
+                                EditOpticalDriveCollection();
+                                vname = OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString()).VolumeName;
+                            }
                         
-                        // An empty drive clears the cached label so that a later disc with any
-                        // label counts as a change.
-                        if (vname == null)
-                        {
-                            string DeviceID = OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString()).DeviceID;
-                            if(OpticalDriveCollection.Drives[DeviceID].VolumeName != null)
-                                OpticalDriveCollection.Drives[DeviceID].VolumeName = null;
+                            // An empty drive clears the cached label so that a later disc with any
+                            // label counts as a change.
+                            if (vname == null)
+                            {
+                                string DeviceID = OpticalDriveCollection.GetOpticalDriveWithDriveLetter(result["DeviceID"].ToString()).DeviceID;
+                                if(OpticalDriveCollection.Drives[DeviceID].VolumeName != null)
+                                    OpticalDriveCollection.Drives[DeviceID].VolumeName = null;
+                            }
                         }
+
+                        searcher.Dispose();
                     }
+                    else
+                            EditOpticalDriveCollection();
 
-                    searcher.Dispose();
+                    if (_Initializing)
+                        OpticalDrive_OpticalDiscLoaded(this, new EventArgs());
+
+                    _Initializing = false;
                 }
-                else
-                        EditOpticalDriveCollection();
-
-                if (_Initializing)
-                    OpticalDrive_OpticalDiscLoaded(this, new EventArgs());
-
-                // Both flags are cleared together, so an exception earlier in the pass leaves
-                // _InTimerElapsed set and stops every later poll.
-                _Initializing = _InTimerElapsed = false;
+                finally
+                {
+                    // Cleared even when the pass throws, so the next tick polls again.
+                    _InTimerElapsed = false;
+                }
             }
         }
 
@@ -227,13 +233,13 @@ namespace DiscEjector.Helpers
                     optDrv.Availability = (OpticalDriveAvailability)Convert.ToInt16(result["Availability"]);
                     optDrv.DeviceID = result["DeviceID"].ToString();
                     optDrv.DriveLetter = result["Id"].ToString();
-                    // ToString on a missing Manufacturer, Id, MediaType, Name or Status throws;
-                    // only the volume fields and Size are checked for null.
-                    optDrv.Manufacturer = result["Manufacturer"].ToString();
-                    optDrv.MediaLoaded = bool.Parse(result["MediaLoaded"].ToString());
+                    // ToString on a missing Id, MediaType or Name throws; a missing Manufacturer or
+                    // Status reads as empty, a missing MediaLoaded as false.
+                    optDrv.Manufacturer = Convert.ToString(result["Manufacturer"]);
+                    optDrv.MediaLoaded = Convert.ToBoolean(result["MediaLoaded"]);
                     optDrv.MediaType = result["MediaType"].ToString();
                     optDrv.Name = result["Name"].ToString();
-                    optDrv.DriveStatus = result["Status"].ToString();
+                    optDrv.DriveStatus = Convert.ToString(result["Status"]);
                     if (result["VolumeName"] != null)
                         optDrv.VolumeName = result["VolumeName"].ToString();
                     else
@@ -242,8 +248,7 @@ namespace DiscEjector.Helpers
                         optDrv.VolumeSerialNumber = result["VolumeSerialNumber"].ToString();
                     else
                         optDrv.VolumeSerialNumber = null;
-                    // Without a disc Size is absent and the previous value is kept rather than
-                    // cleared.
+                    // Without a disc Size is absent and the drive's size is 0.
                     if (result["Size"] != null)
                         optDrv.Size = Convert.ToInt64(result["Size"]);
 
@@ -258,7 +263,15 @@ namespace DiscEjector.Helpers
                 }
                 else
                 {
-                    OpticalDriveCollection.Drives[result["DeviceID"].ToString()].DriveStatus = result["Status"].ToString();
+                    // A drive that an earlier instance added is joined to this one's events too;
+                    // removing first keeps one handler of each.
+                    OpticalDriveCollection.Drives[result["DeviceID"].ToString()].StatusChanged -= new EventHandler(OpticalDrive_StatusChanged);
+                    OpticalDriveCollection.Drives[result["DeviceID"].ToString()].NoOpticalDisc -= new EventHandler(OpticalDrive_NoOpticalDisc);
+                    OpticalDriveCollection.Drives[result["DeviceID"].ToString()].OpticalDiscLoaded -= new EventHandler(OpticalDrive_OpticalDiscLoaded);
+                    OpticalDriveCollection.Drives[result["DeviceID"].ToString()].StatusChanged += new EventHandler(OpticalDrive_StatusChanged);
+                    OpticalDriveCollection.Drives[result["DeviceID"].ToString()].NoOpticalDisc += new EventHandler(OpticalDrive_NoOpticalDisc);
+                    OpticalDriveCollection.Drives[result["DeviceID"].ToString()].OpticalDiscLoaded += new EventHandler(OpticalDrive_OpticalDiscLoaded);
+                    OpticalDriveCollection.Drives[result["DeviceID"].ToString()].DriveStatus = Convert.ToString(result["Status"]);
                     if (result["VolumeName"] != null)
                         OpticalDriveCollection.Drives[result["DeviceID"].ToString()].VolumeName = result["VolumeName"].ToString();
                     else
@@ -269,6 +282,8 @@ namespace DiscEjector.Helpers
                         OpticalDriveCollection.Drives[result["DeviceID"].ToString()].VolumeSerialNumber = null;
                     if (result["Size"] != null)
                         OpticalDriveCollection.Drives[result["DeviceID"].ToString()].Size = Convert.ToInt64(result["Size"]);
+                    else
+                        OpticalDriveCollection.Drives[result["DeviceID"].ToString()].Size = 0;
                 }
             }
             

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DiscEjector.CustomControls;
 using DiscEjector.Properties;
@@ -40,11 +41,22 @@ namespace DiscEjector.Tests
                 File.WriteAllText(Program.DrivesFile, "E: closed\nF: closed\n");
                 ProgramHarness.WaitFor(() => Program.EntryText("E") == "[E:] Tray Open / No Disc");
                 Assert.Equal("[F:] No Disc Loaded", Program.EntryText("F"));
-                Assert.False(Spinner.Enabled);
+                ProgramHarness.WaitFor(() => !Spinner.Enabled);
 
+                // A frame drawn after the last disc went shows the empty drive, not a blank icon.
+                Spinner.Interval = 60000;
+                Spinner.Start();
+                typeof(DiscEjector).GetMethod("SetLoadedDiscIcon", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Program.Form, null);
+                Assert.False(Spinner.Enabled);
+                Assert.NotEqual(0, ProgramHarness.Field<NotifyIcon>(Program.Form, "ntfyDiscEjector").Icon.ToBitmap().GetPixel(8, 8).A);
+
+                // A poll that fails (the drives are briefly unreadable) does not end monitoring.
+                File.Delete(Program.DrivesFile);
+                DateTime Later = DateTime.Now.AddMilliseconds(1500);
+                ProgramHarness.WaitFor(() => DateTime.Now > Later);
                 File.WriteAllText(Program.DrivesFile, "E: closed\nF: closed MUSIC\n");
                 ProgramHarness.WaitFor(() => Program.EntryText("F") == "[F:] MUSIC - Disc Loaded");
-                Assert.True(Spinner.Enabled);
+                ProgramHarness.WaitFor(() => Spinner.Enabled);
             }
         }
 
@@ -103,6 +115,19 @@ namespace DiscEjector.Tests
                 Box.Value = 1;
                 Program.Click("tempNumericSelection_EndEditValue", Box);
                 Program.Click("cmsMain_Closed", Program.Menu, MenuClosed);
+
+                // Each typed key shows a new hint and releases the one before.
+                Boolean bHintReleased = false;
+                ProgramHarness.Field<ToolTip>(Box, "_NSToolTip").Disposed += (s, e) => bHintReleased = true;
+                try
+                {
+                    typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ProgramHarness.Field<NumericUpDown>(Box, "_NSUpDown"), new Object[] { new KeyPressEventArgs('5') });
+                }
+                catch (TargetInvocationException)
+                {
+                    // Mono's ToolTip.Show wants a Form above the box, which a menu is not (host limit).
+                }
+                Assert.True(bHintReleased);
                 Program.Form.Close();
 
                 Program.Start();

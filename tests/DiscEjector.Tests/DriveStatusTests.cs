@@ -52,5 +52,30 @@ namespace DiscEjector.Tests
                 }
             }
         }
+
+        [Fact]
+        public void A_poller_started_after_another_was_disposed_reports_a_disc_taken_out()
+        {
+            using (ProgramHarness Program = new ProgramHarness("E: closed HOLIDAY\n"))
+            {
+                OpticalDriveWMI First = new OpticalDriveWMI();
+                ProgramHarness.WaitFor(() => !First.Initializing);
+                First.Dispose();
+
+                OpticalDriveWMI Second = new OpticalDriveWMI();
+                Boolean bReported = false;
+                Second.NoOpticalDisc += (s, e) => bReported = true;
+                try
+                {
+                    ProgramHarness.WaitFor(() => !Second.Initializing);
+                    File.WriteAllText(Program.DrivesFile, "E: closed\n");
+                    ProgramHarness.WaitFor(() => bReported);
+                }
+                finally
+                {
+                    Second.Dispose();
+                }
+            }
+        }
     }
 }
