@@ -105,9 +105,9 @@ namespace DiscEjector
                 try
                 {
                     Bitmap TargetIcon = new Bitmap(this._IconWidth, this._IconHeight);
-                    Graphics MassiveGraphics = Graphics.FromImage(TargetIcon);
-                    MassiveGraphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                    MassiveGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+                    Graphics TargetGraphics = Graphics.FromImage(TargetIcon);
+                    TargetGraphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                    TargetGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
                     // A loaded disc spins the drive icon. While the drives are still being read, a
                     // loading overlay spins over the empty drive. Otherwise the animation stops
@@ -117,23 +117,23 @@ namespace DiscEjector
                         // Each tick turns the image 15 degrees about the icon centre, so 24 ticks
                         // of about 56 ms make one turn in roughly 1.3 seconds.
                         this._RotationMatrix.RotateAt(15f, new PointF(this._IconWidth / 2, this._IconHeight / 2));
-                        MassiveGraphics.Transform = this._RotationMatrix;
+                        TargetGraphics.Transform = this._RotationMatrix;
                         using (Bitmap LoadedDrive = Resources.OpticalDriveLoaded.ToBitmap())
                         {
-                            MassiveGraphics.DrawImage(LoadedDrive, 0, 0);
+                            TargetGraphics.DrawImage(LoadedDrive, 0, 0);
                         }
                     }
                     else if (this._OpticalDriveStatus == null || this._OpticalDriveStatus.Initializing)
                     {
                         using (Bitmap EmptyDrive = Resources.OpticalDriveEmpty.ToBitmap())
                         {
-                            MassiveGraphics.DrawImage(EmptyDrive, 0, 0);
+                            TargetGraphics.DrawImage(EmptyDrive, 0, 0);
                         }
                         this._RotationMatrix.RotateAt(15f, new PointF(this._IconWidth / 2, this._IconHeight / 2));
-                        MassiveGraphics.Transform = this._RotationMatrix;
+                        TargetGraphics.Transform = this._RotationMatrix;
                         using (Bitmap LoadingOverlay = Resources.DiscEjectorLoading.ToBitmap())
                         {
-                            MassiveGraphics.DrawImage(LoadingOverlay, 0, 0);
+                            TargetGraphics.DrawImage(LoadingOverlay, 0, 0);
                         }
                         this._RotationTracking -= 30;
                     }
@@ -168,7 +168,7 @@ namespace DiscEjector
                         this._RotationMatrix = new Matrix();
                     }
 
-                    MassiveGraphics.Dispose();
+                    TargetGraphics.Dispose();
                     TargetIcon.Dispose();
                 }
                 catch { }
@@ -510,15 +510,15 @@ namespace DiscEjector
             if (!this._FormClosing)
             {
                 Settings.Default.TrayClosingTimes.Clear();
-                foreach (String sOpticalDriveDeviceID in this._CloseTrayTimers.Keys)
+                foreach (String sOpticalDriveLetter in this._CloseTrayTimers.Keys)
                 {
                     // Writes the same "drive<==---==>milliseconds" form that the constructor
                     // parses. Changing either side alone breaks loading on the next start.
-                    Settings.Default.TrayClosingTimes.Add(sOpticalDriveDeviceID + "<==---==>" + this._CloseTrayTimers[sOpticalDriveDeviceID].Interval.ToString());
+                    Settings.Default.TrayClosingTimes.Add(sOpticalDriveLetter + "<==---==>" + this._CloseTrayTimers[sOpticalDriveLetter].Interval.ToString());
 
-                    if(OpticalDriveCollection.GetOpticalDriveWithDriveLetter(sOpticalDriveDeviceID).DiscOrTrayStatus == DiscOrTrayState.TrayOpenNoDisc)
+                    if(OpticalDriveCollection.GetOpticalDriveWithDriveLetter(sOpticalDriveLetter).DiscOrTrayStatus == DiscOrTrayState.TrayOpenNoDisc)
                     {
-                        this._CloseTrayTimers[sOpticalDriveDeviceID].Start();
+                        this._CloseTrayTimers[sOpticalDriveLetter].Start();
                     }
                 }
 
@@ -562,16 +562,15 @@ namespace DiscEjector
 
         private void UpdateDisplayInformation()
         {
-            int iTotalSeconds = 0;
+            int iDriveCount = 0;
 
             this.ntfyDiscEjector.Text = "Disc Ejector - Double-click to eject or load all optical media.";
             this.ntfyDiscEjector.BalloonTipText = String.Empty;
 
-            // The variable counts drives, not seconds. Each drive adds one second to how long the
-            // pop-up shows.
+            // Each drive adds one second to how long the pop-up shows.
             foreach (OpticalDrive TempOpticalDrive in OpticalDriveCollection.Drives.Values)
             {
-                iTotalSeconds++;
+                iDriveCount++;
                 this.ntfyDiscEjector.BalloonTipText = this.ntfyDiscEjector.BalloonTipText + TempOpticalDrive.DisplayLabel + Environment.NewLine;
                 // Unknown drives get a new menu entry and timer. Known ones only have their label
                 // refreshed, and their close timer is restarted if the tray is open.
@@ -607,7 +606,7 @@ namespace DiscEjector
                 this.ntfyDiscEjector.BalloonTipText = this.ntfyDiscEjector.BalloonTipText.Remove(this.ntfyDiscEjector.BalloonTipText.LastIndexOf(Environment.NewLine));
                 // Pop-up time is one second per drive plus half a second, so two drives give 2500
                 // ms. It is only shown when there is text and notifications are not suppressed.
-                this.ntfyDiscEjector.ShowBalloonTip((iTotalSeconds * 1000) + 500);
+                this.ntfyDiscEjector.ShowBalloonTip((iDriveCount * 1000) + 500);
             }
         }
 
