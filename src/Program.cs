@@ -24,9 +24,9 @@ namespace DiscEjector
             {
                 // The module name includes the extension, while ProcessName has none, hence the
                 // GetFileNameWithoutExtension below.
-                string TestString = System.Reflection.Assembly.GetExecutingAssembly().ManifestModule.Name;
+                string ModuleName = System.Reflection.Assembly.GetExecutingAssembly().ManifestModule.Name;
                 // The current process is skipped by Id, since it always matches its own name.
-                if (SingleProcess.Id != CurrentProcessId && SingleProcess.ProcessName == System.IO.Path.GetFileNameWithoutExtension(TestString))
+                if (SingleProcess.Id != CurrentProcessId && SingleProcess.ProcessName == System.IO.Path.GetFileNameWithoutExtension(ModuleName))
                 {
                     AlreadyRunning = true;
                     break;

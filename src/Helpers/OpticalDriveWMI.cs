@@ -201,13 +201,13 @@ namespace DiscEjector.Helpers
             _DriveInfoRequest.Stop();
             _DriveInfoRequest.Dispose();
 
-            foreach (OpticalDrive ODW in OpticalDriveCollection.Drives.Values)
+            foreach (OpticalDrive optDrv in OpticalDriveCollection.Drives.Values)
             {
                 // Removal works with a new delegate because delegates that point to the same
                 // method on the same instance compare equal.
-                ODW.StatusChanged -= new EventHandler(OpticalDrive_StatusChanged);
-                ODW.NoOpticalDisc -= new EventHandler(OpticalDrive_NoOpticalDisc);
-                ODW.OpticalDiscLoaded -= new EventHandler(OpticalDrive_OpticalDiscLoaded);
+                optDrv.StatusChanged -= new EventHandler(OpticalDrive_StatusChanged);
+                optDrv.NoOpticalDisc -= new EventHandler(OpticalDrive_NoOpticalDisc);
+                optDrv.OpticalDiscLoaded -= new EventHandler(OpticalDrive_OpticalDiscLoaded);
             }
         }
         #endregion Public Methods
