@@ -252,6 +252,10 @@ namespace DiscEjector
                 tempTrayTimerInstance.Close();
             }
 
+            // The tray icon is released here, since Mono's container does not hold it and its
+            // finalizer would otherwise run while the X connection is being torn down.
+            this.ntfyDiscEjector.Dispose();
+
             if (this._LoadedDiscIconAnimator != null)
             {
                 this._LoadedDiscIconAnimator.Abort();

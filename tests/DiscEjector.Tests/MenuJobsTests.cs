@@ -103,9 +103,12 @@ namespace DiscEjector.Tests
                     ProgramHarness.Field<System.Timers.Timer>(ProgramHarness.Field<Dictionary<String, TrayClosureTimer>>(Program.Form, "_CloseTrayTimers")["F:"], "_TrayClosureCountdown")
                 };
                 Assert.All(Timers, t => Assert.True(t.Enabled));
+                bool IconDisposed = false;
+                ProgramHarness.Field<NotifyIcon>(Program.Form, "ntfyDiscEjector").Disposed += (s, e) => IconDisposed = true;
 
                 Program.Click("tsmiExit_Click");
                 Assert.True(Program.Form.IsDisposed);
+                Assert.True(IconDisposed);
                 Assert.All(Timers, t => Assert.False(t.Enabled));
             }
         }
